@@ -178,7 +178,7 @@ namespace Agilent.B1500.Scripting
 	{
 		public IdentifiableScriptObject Parse(string expression, IdentifiableScriptObjectPool pool)
 		{
-			IdentifiableScriptObject found = pool.QueryObject(expression.Trim()) as IdentifiableScriptObject;
+			IdentifiableScriptObject found = pool.QueryObject(expression) as IdentifiableScriptObject;
 			if (found == null)
 			{
 				throw new ScriptingException("Cannot evaluate: " + expression);
