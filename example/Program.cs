@@ -71,10 +71,10 @@ namespace ExampleHost
 			string message = null;
 			foreach (string arg in args)
 			{
+				int equals = arg.IndexOf('=');
 				int colon = arg.LastIndexOf(':');
-				if (message == null && arg.IndexOf('=') > 0)
+				if (message == null && equals > 0)
 				{
-					int equals = arg.IndexOf('=');
 					pool.Add(new Variable(arg.Substring(0, equals), new StringType(arg.Substring(equals + 1))));
 				}
 				else if (message == null)
