@@ -9,7 +9,6 @@ namespace Agilent.B1500.Library.ServiceInterface
 	[Flags]
 	public enum ModuleProperties
 	{
-		None = 0,
 		Modified = 1
 	}
 }
