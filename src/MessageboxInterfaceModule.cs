@@ -420,10 +420,10 @@ namespace Agilent.B1500.DialogboxInterface
 			MessageboxInfo.MessageboxInformationSet infoSet = new MessageboxInfo.MessageboxInformationSet();
 
 			// message
-			Parameter message = pack.Parameters[messageTag];
-			if (message != null)
+			Parameter parameter = pack.Parameters[messageTag];
+			if (parameter != null)
 			{
-				message.GetValue(ref infoSet.Message);
+				parameter.GetValue(ref infoSet.Message);
 			}
 
 			// buttons
@@ -432,31 +432,31 @@ namespace Agilent.B1500.DialogboxInterface
 			// and the button check is not applied here.
 			if (indices.Length > 0)
 			{
-				int capacity = 0;
+				int highestIndex = 0;
 				foreach (int index in indices)
 				{
 					// The array is sized by the highest saved index; for indices 0 and 3 it has 4
 					// slots, with 1 and 2 left null.
-					capacity = System.Math.Max(capacity, pack.Parameters[index].Index);
+					highestIndex = System.Math.Max(highestIndex, pack.Parameters[index].Index);
 				}
 
-				ButtonInfo[] buttons = new ButtonInfo[capacity + 1];
+				ButtonInfo[] buttons = new ButtonInfo[highestIndex + 1];
 				foreach (int index in indices)
 				{
 					ButtonInfo.ButtonInformationSet buttonInfoSet = new ButtonInfo.ButtonInformationSet();
 
 					// caption of button
-					message = pack.Parameters[index];
-					message.GetValue(ref buttonInfoSet.Label);
+					parameter = pack.Parameters[index];
+					parameter.GetValue(ref buttonInfoSet.Label);
 
-					int position = message.Index;
+					int position = parameter.Index;
 
 					// variable assigned to the execution result of the button
-					message = pack.Parameters[statusOutputTag, position];
+					parameter = pack.Parameters[statusOutputTag, position];
 					// A button saved without a status output keeps the default status output.
-					if (message != null)
+					if (parameter != null)
 					{
-						message.GetValue(ref buttonInfoSet.StatusOutput);
+						parameter.GetValue(ref buttonInfoSet.StatusOutput);
 					}
 					
 					ButtonInfo button = new ButtonInfo();
