@@ -481,14 +481,14 @@ namespace Agilent.B1500.DialogboxInterface
 			IQualifiedDouble[][] values = new IQualifiedDouble[varray.Length][];
 			for (int i = 0; i < varray.Length; ++i)
 			{
-				double[] aArray = varray[i];
-				IQualifiedDouble[] num = new IQualifiedDouble[aArray.Length];
-				for (int j = 0; j < aArray.Length; j++)
+				double[] array = varray[i];
+				IQualifiedDouble[] items = new IQualifiedDouble[array.Length];
+				for (int j = 0; j < array.Length; j++)
 				{
 					// Each value is wrapped as a FullScaleQualifiedDouble.
-					num[j] = new FullScaleQualifiedDouble(aArray[j]);
+					items[j] = new FullScaleQualifiedDouble(array[j]);
 				}
-				values[i] = num;
+				values[i] = items;
 			}
 			
 			return new QualifiedDoubleVectorCollection(values);
